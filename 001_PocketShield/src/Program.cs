@@ -64,10 +64,10 @@ namespace PocketShield
 				return;
         	}        	
         	
-        	string path = Assembly.GetExecutingAssembly().GetName().CodeBase;
+        	string path = Assembly.GetExecutingAssembly().Location;
         	// Keeps the folder of this executable so the sibling programs are started from the
         	// same directory.
-        	path = path.Substring(0, path.LastIndexOf("\\"));
+        	path = path.Substring(0, path.LastIndexOf(System.IO.Path.DirectorySeparatorChar));
         	
         	RegistryKey sk = Registry.LocalMachine.CreateSubKey("SOFTWARE\\PocketShield\\");
     		// A missing FirstTime value reads as 1, so a fresh install always goes to setup

@@ -67,8 +67,8 @@ namespace SkinBuilder
             TEMPL=lng.GetValue("TEMPL","").ToString();
             lng.Close();
             Microsoft.WindowsCE.Forms.SystemSettings.ScreenOrientation = Microsoft.WindowsCE.Forms.ScreenOrientation.Angle270;
-            path = System.Reflection.Assembly.GetExecutingAssembly().GetName().CodeBase;
-            path = path.Substring(0, path.LastIndexOf(@"\") + 1);
+            path = System.Reflection.Assembly.GetExecutingAssembly().Location;
+            path = path.Substring(0, path.LastIndexOf(System.IO.Path.DirectorySeparatorChar) + 1);
             	this.unit.SelectedIndex=3;
                 smoked=new Bitmap(path+"smokedbar.jpg");
                 // A 640-pixel-wide primary screen after rotating to 270 degrees selects the
@@ -93,7 +93,7 @@ namespace SkinBuilder
 	                try{
 	                	// HD screens use DefaultHD.jpg. If loading fails the blank background
 	                	// stays and the checkbox is left unchecked.
-	                	backImage=new Bitmap(path+@"s\"+TEMPL+"\\Default"+((H==600)?"HD":"")+".jpg");
+	                	backImage=new Bitmap(path+"s/"+TEMPL+"/Default"+((H==600)?"HD":"")+".jpg");
 	                	bgwidth=backImage.Width;
 	                    bgHeight=backImage.Height;
 	                    bg.Checked=true;
@@ -159,18 +159,18 @@ namespace SkinBuilder
                 {
                     Bitmap bm = new Bitmap(244, 86);
                     using (Graphics g = Graphics.FromImage(bm)){
-                        g.DrawImage(new Bitmap(path + @"s\" + TEMPL + @"\1.jpg"), 0, 3);
-                        g.DrawImage(new Bitmap(path + @"s\" + TEMPL + @"\2.jpg"), 56, 3);
-                        g.DrawImage(new Bitmap(path + @"s\" + TEMPL + @"\10.jpg"), 112, 3);
-                        g.DrawImage(new Bitmap(path + @"s\" + TEMPL + @"\3.jpg"), 132, 3);
-                        g.DrawImage(new Bitmap(path + @"s\" + TEMPL + @"\4.jpg"), 188, 3);
+                        g.DrawImage(new Bitmap(path + "s/" + TEMPL + "/1.jpg"), 0, 3);
+                        g.DrawImage(new Bitmap(path + "s/" + TEMPL + "/2.jpg"), 56, 3);
+                        g.DrawImage(new Bitmap(path + "s/" + TEMPL + "/10.jpg"), 112, 3);
+                        g.DrawImage(new Bitmap(path + "s/" + TEMPL + "/3.jpg"), 132, 3);
+                        g.DrawImage(new Bitmap(path + "s/" + TEMPL + "/4.jpg"), 188, 3);
                         g.Dispose();
                     }
                     {
                         Bitmap information = new Bitmap(244, 90);
                         using (Graphics g = Graphics.FromImage(information)){
-                            g.DrawImage(new Bitmap(path + @"s\" + TEMPL + @"\icSMS.jpg"), 0, 0);
-                            g.DrawImage(new Bitmap(path + @"s\" + TEMPL + @"\icMiss.jpg"), 122, 0);
+                            g.DrawImage(new Bitmap(path + "s/" + TEMPL + "/icSMS.jpg"), 0, 0);
+                            g.DrawImage(new Bitmap(path + "s/" + TEMPL + "/icMiss.jpg"), 122, 0);
                             g.Dispose();
                         }
                         if (opclassic.Checked){

@@ -1,0 +1,57 @@
+# Builds both programs, the stand-ins of stubs/ and the placeholder art into build/, laid out as
+# the device's program folder; `make test` runs the tests under Xvfb.
+MCS = mcs -sdk:4.8 -nologo
+B = build
+ART = smokedbar.jpg smokedbartop.jpg smokedbarbot.jpg s/1.jpg s/2.jpg s/3.jpg s/4.jpg s/10.jpg s/icSMS.jpg s/icMiss.jpg
+PROGRAMS = $(B)/PocketShield.exe $(B)/SkinBuilder.exe $(B)/pckshd.exe $(B)/pckshdControler.exe $(B)/libcoredll.so
+
+all: $(PROGRAMS) $(addprefix $(B)/,$(ART))
+
+$(B)/PocketShield.exe: 001_PocketShield/src/Program.cs
+	@mkdir -p $(B)
+	$(MCS) -target:winexe -r:System.Windows.Forms -out:$@ $^
+
+$(B)/SkinBuilder.Form1.resources: 002_SkinBuilder/src/Form1.resx
+	@mkdir -p $(B)
+	resgen $< $@
+
+$(B)/SkinBuilder.exe: $(wildcard 002_SkinBuilder/src/*.cs 002_SkinBuilder/src/Properties/*.cs) $(B)/SkinBuilder.Form1.resources $(B)/HartleyCF.dll $(B)/Microsoft.WindowsCE.Forms.dll
+	$(MCS) -target:winexe -r:System.Windows.Forms -r:System.Drawing -r:$(B)/HartleyCF.dll -r:$(B)/Microsoft.WindowsCE.Forms.dll \
+		-resource:$(B)/SkinBuilder.Form1.resources -out:$@ $(filter %.cs,$^)
+
+$(B)/HartleyCF.dll: stubs/HartleyCF.cs
+	@mkdir -p $(B)
+	$(MCS) -target:library -r:System.Windows.Forms -out:$@ $^
+
+$(B)/Microsoft.WindowsCE.Forms.dll: stubs/Microsoft.WindowsCE.Forms.cs
+	@mkdir -p $(B)
+	$(MCS) -target:library -out:$@ $^
+
+$(B)/pckshd.exe: stubs/pckshd.cs
+	@mkdir -p $(B)
+	$(MCS) -r:System.Windows.Forms -out:$@ $^
+
+$(B)/pckshdControler.exe: stubs/pckshdControler.cs
+	@mkdir -p $(B)
+	$(MCS) -out:$@ $^
+
+$(B)/libcoredll.so: stubs/coredll.c
+	@mkdir -p $(B)
+	gcc -shared -fPIC -O2 -Wall -o $@ $< $$(pkg-config --cflags --libs x11 cairo)
+
+$(B)/%.jpg: 002_SkinBuilder/%.jpg
+	@mkdir -p $(dir $@)
+	cp $< $@
+
+$(B)/Tests.dll: $(wildcard tests/*.cs) $(PROGRAMS)
+	$(MCS) -target:library -pkg:nunit -r:System.Windows.Forms -r:System.Drawing -r:$(B)/SkinBuilder.exe \
+		-r:$(B)/Microsoft.WindowsCE.Forms.dll -out:$@ $(filter %.cs,$^)
+
+test: all $(B)/Tests.dll
+	MONO_REGISTRY_PATH=$$(mktemp -d) xvfb-run -a -s "-screen 0 640x480x24" \
+		nunit-console -nologo -noshadow -noresult -labels $(B)/Tests.dll
+
+clean:
+	rm -rf $(B)
+
+.PHONY: all test clean
