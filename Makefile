@@ -7,37 +7,33 @@ PROGRAMS = $(B)/PocketShield.exe $(B)/SkinBuilder.exe $(B)/pckshd.exe $(B)/pcksh
 
 all: $(PROGRAMS) $(addprefix $(B)/,$(ART))
 
-$(B)/PocketShield.exe: 001_PocketShield/src/Program.cs
-	@mkdir -p $(B)
+$(B)/PocketShield.exe: 001_PocketShield/src/Program.cs | $(B)
 	$(MCS) -target:winexe -r:System.Windows.Forms -out:$@ $^
 
-$(B)/SkinBuilder.Form1.resources: 002_SkinBuilder/src/Form1.resx
-	@mkdir -p $(B)
+$(B)/SkinBuilder.Form1.resources: 002_SkinBuilder/src/Form1.resx | $(B)
 	resgen $< $@
 
 $(B)/SkinBuilder.exe: $(wildcard 002_SkinBuilder/src/*.cs 002_SkinBuilder/src/Properties/*.cs) $(B)/SkinBuilder.Form1.resources $(B)/HartleyCF.dll $(B)/Microsoft.WindowsCE.Forms.dll
 	$(MCS) -target:winexe -r:System.Windows.Forms -r:System.Drawing -r:$(B)/HartleyCF.dll -r:$(B)/Microsoft.WindowsCE.Forms.dll \
 		-resource:$(B)/SkinBuilder.Form1.resources -out:$@ $(filter %.cs,$^)
 
-$(B)/HartleyCF.dll: stubs/HartleyCF.cs
-	@mkdir -p $(B)
+$(B)/HartleyCF.dll: stubs/HartleyCF.cs | $(B)
 	$(MCS) -target:library -r:System.Windows.Forms -out:$@ $^
 
-$(B)/Microsoft.WindowsCE.Forms.dll: stubs/Microsoft.WindowsCE.Forms.cs
-	@mkdir -p $(B)
+$(B)/Microsoft.WindowsCE.Forms.dll: stubs/Microsoft.WindowsCE.Forms.cs | $(B)
 	$(MCS) -target:library -out:$@ $^
 
-$(B)/pckshd.exe: stubs/pckshd.cs
-	@mkdir -p $(B)
+$(B)/pckshd.exe: stubs/pckshd.cs | $(B)
 	$(MCS) -r:System.Windows.Forms -out:$@ $^
 
-$(B)/pckshdControler.exe: stubs/pckshdControler.cs
-	@mkdir -p $(B)
+$(B)/pckshdControler.exe: stubs/pckshdControler.cs | $(B)
 	$(MCS) -out:$@ $^
 
-$(B)/libcoredll.so: stubs/coredll.c
-	@mkdir -p $(B)
+$(B)/libcoredll.so: stubs/coredll.c | $(B)
 	gcc -shared -fPIC -O2 -Wall -o $@ $< $$(pkg-config --cflags --libs x11 cairo)
+
+$(B):
+	mkdir -p $@
 
 $(B)/%.jpg: 002_SkinBuilder/%.jpg
 	@mkdir -p $(dir $@)
