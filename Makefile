@@ -46,6 +46,9 @@ $(B)/Tests.dll: $(wildcard tests/*.cs) $(PROGRAMS)
 test: all $(B)/Tests.dll
 	MONO_REGISTRY_PATH=$$(mktemp -d) xvfb-run -a -s "-screen 0 640x480x24" \
 		nunit-console -nologo -noshadow -noresult -labels $(B)/Tests.dll
+	# The classic save once more on the HD screen, 800 wide, whose skin is 800 rows high.
+	MONO_REGISTRY_PATH=$$(mktemp -d) xvfb-run -a -s "-screen 0 800x480x24" \
+		nunit-console -nologo -noshadow -noresult -labels -run=SkinBuilder.Tests.SkinBuilderTests.SaveClassic $(B)/Tests.dll
 
 clean:
 	rm -rf $(B)

@@ -166,7 +166,8 @@ namespace SkinBuilder.Tests
             Settings();
             Open();
             Control<Button>("btnSave").PerformClick();
-            AssertSaved(new[] { 100, 200, 340 }, new[] { 1, 0, 1 });
+            // The bottom strip holds the rest of the 640 rows, or of the HD screen's 800 (make test runs this on both).
+            AssertSaved(new[] { 100, 200, Screen.PrimaryScreen.Bounds.Width == 640 ? 340 : 500 }, new[] { 1, 0, 1 });
             Assert.AreEqual(ScreenOrientation.Angle0, SystemSettings.ScreenOrientation);
         }
 
@@ -224,10 +225,11 @@ namespace SkinBuilder.Tests
                 Application.DoEvents();
             }
             Control<Button>("btnSave").PerformClick();
-            using (Bitmap top = Strip(1))
+            // The half-size picture stands in the middle: canvas columns 120 to 360, rows 160 to 480.
+            using (Bitmap bottom = Strip(3))
             {
-                Assert.AreEqual("blue", Hue(top, 130, 50));
-                Assert.AreEqual("none", Hue(top, 300, 50));
+                Assert.AreEqual("green", Hue(bottom, 130, 50));
+                Assert.AreEqual("none", Hue(bottom, 100, 50));
             }
         }
 
@@ -253,7 +255,8 @@ namespace SkinBuilder.Tests
             try
             {
                 Settings("test");
-                Open();
+                // The template has no clock or alert glyphs: the preview fails, and says so.
+                Assert.AreEqual(1, Answer(null, Open).Count, "missing glyphs not reported");
                 Assert.IsTrue(Control<CheckBox>("bg").Checked);
                 Control<Button>("btnSave").PerformClick();
                 using (Bitmap top = Strip(1))

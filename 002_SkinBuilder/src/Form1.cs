@@ -110,10 +110,10 @@ namespace SkinBuilder
              double s=((double)size.Value/100);
             canvas = new Bitmap(480, Hreal);
             gxBuffer = Graphics.FromImage(canvas);
-            int deltaLeft=Convert.ToInt32(s*(bgwidth-480)/2);
-            // Offsets center the source window on the picture: at s=1 a 960-wide image gives
-            // deltaLeft=(960-480)/2=240. Pan offsets are added on top with no clamping.
-            int deltaTop=Convert.ToInt32(s*(bgHeight-Hreal)/2);
+            int deltaLeft=Convert.ToInt32((bgwidth-480/s)/2);
+            // Offsets center the 480/s-wide source window on the picture: at s=1 a 960-wide image
+            // gives deltaLeft=(960-480)/2=240. Pan offsets are added on top with no clamping.
+            int deltaTop=Convert.ToInt32((bgHeight-Hreal/s)/2);
             // The source rectangle is the output size divided by the zoom, so s=0.5 samples a
             // 960xHreal window and shrinks it into the canvas.
             gxBuffer.DrawImage(backImage,new Rectangle(0,0,480,Hreal),new Rectangle(deltaLeft+offsetLeft,deltaTop+offsetTop,(int)(480/s),(int)(Hreal/s)),GraphicsUnit.Pixel);
@@ -123,19 +123,23 @@ namespace SkinBuilder
                 if (opclassic.Checked){
                     DrawAlpha(gxBuffer,smoked,170, 0, 100 );
                 } else {
-                    DrawAlpha(gxBuffer,new Bitmap(path+"smokedbartop.jpg"),(byte)170, 0, 0 );
-                    DrawAlpha(gxBuffer,new Bitmap(path+"smokedbarbot.jpg"),(byte)170, 0, Hreal-100-(opBattery.Checked?3:0) );
+                    using (Bitmap top = new Bitmap(path+"smokedbartop.jpg"), bot = new Bitmap(path+"smokedbarbot.jpg")){
+                        DrawAlpha(gxBuffer,top,(byte)170, 0, 0 );
+                        DrawAlpha(gxBuffer,bot,(byte)170, 0, Hreal-100-(opBattery.Checked?3:0) );
+                    }
                     if (opBattery.Checked){
                         Bitmap bat = new Bitmap(480, 3);
                         Graphics gx = Graphics.FromImage(bat);
                         gx.FillRectangle(new SolidBrush(Color.Black), 0, 0, 480, 3);
                         gx.Dispose();
                         DrawAlpha(gxBuffer,bat,(byte)170,0,Hreal-3);
+                        bat.Dispose();
                     }
                 }
             }
             // FINAL is copied before the green battery level and the clock and alert icons are
             // drawn, so the saved strips hold only the background and smoked bars.
+            if (FINAL != null) FINAL.Dispose();
             FINAL = new Bitmap(canvas);
 
             if (opBattery.Checked){
@@ -148,6 +152,7 @@ namespace SkinBuilder
                 // Drawn over the black bar at 100 alpha as a preview-only battery level: green for
                 // 400 of 480 pixels, gray for the rest.
                 DrawAlpha(gxBuffer,leba,(byte)100,0,Hreal-3);
+                leba.Dispose();
             }
             
             
@@ -159,18 +164,18 @@ namespace SkinBuilder
                 {
                     Bitmap bm = new Bitmap(244, 86);
                     using (Graphics g = Graphics.FromImage(bm)){
-                        g.DrawImage(new Bitmap(path + "s/" + TEMPL + "/1.jpg"), 0, 3);
-                        g.DrawImage(new Bitmap(path + "s/" + TEMPL + "/2.jpg"), 56, 3);
-                        g.DrawImage(new Bitmap(path + "s/" + TEMPL + "/10.jpg"), 112, 3);
-                        g.DrawImage(new Bitmap(path + "s/" + TEMPL + "/3.jpg"), 132, 3);
-                        g.DrawImage(new Bitmap(path + "s/" + TEMPL + "/4.jpg"), 188, 3);
+                        using (Bitmap glyph = new Bitmap(path + "s/" + TEMPL + "/1.jpg")) g.DrawImage(glyph, 0, 3);
+                        using (Bitmap glyph = new Bitmap(path + "s/" + TEMPL + "/2.jpg")) g.DrawImage(glyph, 56, 3);
+                        using (Bitmap glyph = new Bitmap(path + "s/" + TEMPL + "/10.jpg")) g.DrawImage(glyph, 112, 3);
+                        using (Bitmap glyph = new Bitmap(path + "s/" + TEMPL + "/3.jpg")) g.DrawImage(glyph, 132, 3);
+                        using (Bitmap glyph = new Bitmap(path + "s/" + TEMPL + "/4.jpg")) g.DrawImage(glyph, 188, 3);
                         g.Dispose();
                     }
                     {
                         Bitmap information = new Bitmap(244, 90);
                         using (Graphics g = Graphics.FromImage(information)){
-                            g.DrawImage(new Bitmap(path + "s/" + TEMPL + "/icSMS.jpg"), 0, 0);
-                            g.DrawImage(new Bitmap(path + "s/" + TEMPL + "/icMiss.jpg"), 122, 0);
+                            using (Bitmap glyph = new Bitmap(path + "s/" + TEMPL + "/icSMS.jpg")) g.DrawImage(glyph, 0, 0);
+                            using (Bitmap glyph = new Bitmap(path + "s/" + TEMPL + "/icMiss.jpg")) g.DrawImage(glyph, 122, 0);
                             g.Dispose();
                         }
                         if (opclassic.Checked){
@@ -183,19 +188,25 @@ namespace SkinBuilder
                         
                         {
                             Bitmap prevDend = new Bitmap(W, H);
+                            gxBuffer.Dispose();
                             gxBuffer = Graphics.FromImage(prevDend);
                             // The 480xHreal canvas is scaled down to W x H for the preview box,
                             // e.g. 480x640 becomes 360x480.
                             gxBuffer.DrawImage(canvas, new Rectangle(0, 0, W, H), new Rectangle(0, 0, 480, Hreal), GraphicsUnit.Pixel);
 
+                            Image shown = prev.Image;
                             prev.Image = prevDend;
                             gxBuffer.Dispose();
+                            if (shown != null) shown.Dispose();
+                            canvas.Dispose();
+                            bm.Dispose();
+                            information.Dispose();
                             
                         }
                     }
                 }
             }
-            }catch{GC.Collect();}
+            }catch(Exception ex){GC.Collect(); MessageBox.Show(ex.Message);}
         }
 
         private void bgbtn_Click(object sender, EventArgs e) {
@@ -222,12 +233,12 @@ namespace SkinBuilder
             if (!scaling)
             {
                 System.Threading.Thread th = new System.Threading.Thread(trscale);
+                scaling=true;
                 th.Start();
             }  
            
         }
         private void trscale(){
-            scaling=true;
             // Waits two seconds so a burst of slider steps causes one redraw, then marshals it to
             // the UI thread with BeginInvoke.
             System.Threading.Thread.Sleep(2000);
@@ -326,26 +337,30 @@ namespace SkinBuilder
                 Graphics gxdst = Graphics.FromImage(dest);
                 gxdst.DrawImage(FINAL, 0, 0, new Rectangle(0, h, 480, hf), GraphicsUnit.Pixel);
                 dest.Save(path + "S1.png", ImageFormat.Png);
+                gxdst.Dispose();
+                dest.Dispose();
                 h += hf;
-                // Strip heights must add up to Hreal. Classic gives 100+200+340=640, so this
-                // layout only fits the 640-high screen. Split gives 100, Hreal-203 and 103 with
-                // the battery bar on.
+                // Strip heights must add up to Hreal. Classic gives 100, 200 and Hreal-300. Split
+                // gives 100, Hreal-203 and 103 with the battery bar on.
                 hf = opclassic.Checked ? 200 : Hreal - 200 - (opBattery.Checked ? 3 : 0);
                 //middle
                 dest = new Bitmap(480, hf);
                 gxdst = Graphics.FromImage(dest);
                 gxdst.DrawImage(FINAL, 0, 0, new Rectangle(0, h, 480, hf), GraphicsUnit.Pixel);
                 dest.Save(path + "S2.png", ImageFormat.Png);
+                gxdst.Dispose();
+                dest.Dispose();
                 h += hf;
                 // The split bottom strip includes the 3-pixel battery bar so it covers the smoked
                 // bar placed at Hreal-103.
-                hf = opclassic.Checked ? 340 : 100+(opBattery.Checked ? 3 : 0);
+                hf = opclassic.Checked ? Hreal - 300 : 100+(opBattery.Checked ? 3 : 0);
                 //bottom
                 dest = new Bitmap(480, hf);
                 gxdst = Graphics.FromImage(dest);
                 gxdst.DrawImage(FINAL, 0, 0, new Rectangle(0, h, 480, hf), GraphicsUnit.Pixel);
                 dest.Save(path + "S3.png", ImageFormat.Png);
                 gxdst.Dispose();
+                dest.Dispose();
                 Close();
                 Microsoft.WindowsCE.Forms.SystemSettings.ScreenOrientation = Microsoft.WindowsCE.Forms.ScreenOrientation.Angle0;
                 System.Windows.Forms.Application.Exit();
