@@ -7,13 +7,13 @@ PROGRAMS = $(B)/PocketShield.exe $(B)/SkinBuilder.exe $(B)/pckshd.exe $(B)/pcksh
 
 all: $(PROGRAMS) $(addprefix $(B)/,$(ART))
 
-$(B)/PocketShield.exe: 001_PocketShield/src/Program.cs | $(B)
+$(B)/PocketShield.exe: PocketShield/Program.cs | $(B)
 	$(MCS) -target:winexe -r:System.Windows.Forms -out:$@ $^
 
-$(B)/SkinBuilder.Form1.resources: 002_SkinBuilder/src/Form1.resx | $(B)
+$(B)/SkinBuilder.Form1.resources: SkinBuilder/Form1.resx | $(B)
 	resgen $< $@
 
-$(B)/SkinBuilder.exe: $(wildcard 002_SkinBuilder/src/*.cs 002_SkinBuilder/src/Properties/*.cs) $(B)/SkinBuilder.Form1.resources $(B)/HartleyCF.dll $(B)/Microsoft.WindowsCE.Forms.dll
+$(B)/SkinBuilder.exe: $(wildcard SkinBuilder/*.cs SkinBuilder/Properties/*.cs) $(B)/SkinBuilder.Form1.resources $(B)/HartleyCF.dll $(B)/Microsoft.WindowsCE.Forms.dll
 	$(MCS) -target:winexe -r:System.Windows.Forms -r:System.Drawing -r:$(B)/HartleyCF.dll -r:$(B)/Microsoft.WindowsCE.Forms.dll \
 		-resource:$(B)/SkinBuilder.Form1.resources -out:$@ $(filter %.cs,$^)
 
@@ -35,7 +35,7 @@ $(B)/libcoredll.so: stubs/coredll.c | $(B)
 $(B):
 	mkdir -p $@
 
-$(B)/%.jpg: 002_SkinBuilder/%.jpg
+$(B)/%.jpg: SkinBuilder/%.jpg
 	@mkdir -p $(dir $@)
 	cp $< $@
 
