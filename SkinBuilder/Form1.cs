@@ -143,16 +143,16 @@ namespace SkinBuilder
             FINAL = new Bitmap(canvas);
 
             if (opBattery.Checked){
-                Bitmap leba = new Bitmap(480, 3);
-                using (Graphics gx = Graphics.FromImage(leba)){
+                Bitmap batteryLevel = new Bitmap(480, 3);
+                using (Graphics gx = Graphics.FromImage(batteryLevel)){
                     gx.FillRectangle(new SolidBrush(Color.Green), 0, 0, 400, 3);
                     gx.FillRectangle(new SolidBrush(Color.Gray), 400, 0, 480, 3);
                     gx.Dispose();
                 }
                 // Drawn over the black bar at 100 alpha as a preview-only battery level: green for
                 // 400 of 480 pixels, gray for the rest.
-                DrawAlpha(gxBuffer,leba,(byte)100,0,Hreal-3);
-                leba.Dispose();
+                DrawAlpha(gxBuffer,batteryLevel,(byte)100,0,Hreal-3);
+                batteryLevel.Dispose();
             }
             
             
@@ -162,8 +162,8 @@ namespace SkinBuilder
                 // need a pure black background.
                 imattr.SetColorKey(Color.Black, Color.Black);
                 {
-                    Bitmap bm = new Bitmap(244, 86);
-                    using (Graphics g = Graphics.FromImage(bm)){
+                    Bitmap clock = new Bitmap(244, 86);
+                    using (Graphics g = Graphics.FromImage(clock)){
                         using (Bitmap glyph = new Bitmap(path + "s/" + TEMPL + "/1.jpg")) g.DrawImage(glyph, 0, 3);
                         using (Bitmap glyph = new Bitmap(path + "s/" + TEMPL + "/2.jpg")) g.DrawImage(glyph, 56, 3);
                         using (Bitmap glyph = new Bitmap(path + "s/" + TEMPL + "/10.jpg")) g.DrawImage(glyph, 112, 3);
@@ -179,27 +179,27 @@ namespace SkinBuilder
                             g.Dispose();
                         }
                         if (opclassic.Checked){
-                            gxBuffer.DrawImage(bm, new Rectangle(120, 110, 244, 86), 0, 0, 244, 86, GraphicsUnit.Pixel, imattr);
+                            gxBuffer.DrawImage(clock, new Rectangle(120, 110, 244, 86), 0, 0, 244, 86, GraphicsUnit.Pixel, imattr);
                             gxBuffer.DrawImage(information, new Rectangle(140, 200, 244, 90), 0, 0, 244, 90, GraphicsUnit.Pixel, imattr);
                         } else {
-                            gxBuffer.DrawImage(bm, new Rectangle(120, 8, 244, 86), 0, 0, 244, 86, GraphicsUnit.Pixel, imattr);
+                            gxBuffer.DrawImage(clock, new Rectangle(120, 8, 244, 86), 0, 0, 244, 86, GraphicsUnit.Pixel, imattr);
                             gxBuffer.DrawImage(information, new Rectangle(140, Hreal-100-(opBattery.Checked?3:0), 244, 90), 0, 0, 244, 90, GraphicsUnit.Pixel, imattr);
                         }
                         
                         {
-                            Bitmap prevDend = new Bitmap(W, H);
+                            Bitmap preview = new Bitmap(W, H);
                             gxBuffer.Dispose();
-                            gxBuffer = Graphics.FromImage(prevDend);
+                            gxBuffer = Graphics.FromImage(preview);
                             // The 480xHreal canvas is scaled down to W x H for the preview box,
                             // e.g. 480x640 becomes 360x480.
                             gxBuffer.DrawImage(canvas, new Rectangle(0, 0, W, H), new Rectangle(0, 0, 480, Hreal), GraphicsUnit.Pixel);
 
                             Image shown = prev.Image;
-                            prev.Image = prevDend;
+                            prev.Image = preview;
                             gxBuffer.Dispose();
                             if (shown != null) shown.Dispose();
                             canvas.Dispose();
-                            bm.Dispose();
+                            clock.Dispose();
                             information.Dispose();
                             
                         }
@@ -323,11 +323,11 @@ namespace SkinBuilder
         else
             {
                 //Salvo stato
-                RegistryKey lng = Registry.LocalMachine.CreateSubKey(@"SOFTWARE\PocketShield\");
-                lng.SetValue("CLASSIC",Convert.ToInt16((opclassic.Checked)?1:0));
-                lng.SetValue("BG", Convert.ToInt16(bg.Checked ? 1 : 0));
-                lng.SetValue("BATT", Convert.ToInt16(opBattery.Checked ? 1 : 0));
-                lng.Close();
+                RegistryKey settings = Registry.LocalMachine.CreateSubKey(@"SOFTWARE\PocketShield\");
+                settings.SetValue("CLASSIC",Convert.ToInt16((opclassic.Checked)?1:0));
+                settings.SetValue("BG", Convert.ToInt16(bg.Checked ? 1 : 0));
+                settings.SetValue("BATT", Convert.ToInt16(opBattery.Checked ? 1 : 0));
+                settings.Close();
                 
                 Bitmap dest;
                 int h = 0;
