@@ -48,7 +48,6 @@ namespace PocketShield
 		static IntPtr win; 	
         static void Main()
         {
-        	win = IntPtr.Zero;
         	// A lock window titled "PShield" means the locker is already running, so it is raised
         	// instead of starting a second copy.
         	win = FindWindow(null, "PShield");

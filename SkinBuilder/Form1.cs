@@ -124,15 +124,15 @@ namespace SkinBuilder
                     DrawAlpha(gxBuffer,smoked,170, 0, 100 );
                 } else {
                     using (Bitmap top = new Bitmap(path+"smokedbartop.jpg"), bot = new Bitmap(path+"smokedbarbot.jpg")){
-                        DrawAlpha(gxBuffer,top,(byte)170, 0, 0 );
-                        DrawAlpha(gxBuffer,bot,(byte)170, 0, Hreal-100-(opBattery.Checked?3:0) );
+                        DrawAlpha(gxBuffer,top,170, 0, 0 );
+                        DrawAlpha(gxBuffer,bot,170, 0, Hreal-100-(opBattery.Checked?3:0) );
                     }
                     if (opBattery.Checked){
                         Bitmap bat = new Bitmap(480, 3);
                         Graphics gx = Graphics.FromImage(bat);
                         gx.FillRectangle(new SolidBrush(Color.Black), 0, 0, 480, 3);
                         gx.Dispose();
-                        DrawAlpha(gxBuffer,bat,(byte)170,0,Hreal-3);
+                        DrawAlpha(gxBuffer,bat,170,0,Hreal-3);
                         bat.Dispose();
                     }
                 }
@@ -147,11 +147,10 @@ namespace SkinBuilder
                 using (Graphics gx = Graphics.FromImage(batteryLevel)){
                     gx.FillRectangle(new SolidBrush(Color.Green), 0, 0, 400, 3);
                     gx.FillRectangle(new SolidBrush(Color.Gray), 400, 0, 480, 3);
-                    gx.Dispose();
                 }
                 // Drawn over the black bar at 100 alpha as a preview-only battery level: green for
                 // 400 of 480 pixels, gray for the rest.
-                DrawAlpha(gxBuffer,batteryLevel,(byte)100,0,Hreal-3);
+                DrawAlpha(gxBuffer,batteryLevel,100,0,Hreal-3);
                 batteryLevel.Dispose();
             }
             
@@ -169,14 +168,12 @@ namespace SkinBuilder
                         using (Bitmap glyph = new Bitmap(path + "s/" + TEMPL + "/10.jpg")) g.DrawImage(glyph, 112, 3);
                         using (Bitmap glyph = new Bitmap(path + "s/" + TEMPL + "/3.jpg")) g.DrawImage(glyph, 132, 3);
                         using (Bitmap glyph = new Bitmap(path + "s/" + TEMPL + "/4.jpg")) g.DrawImage(glyph, 188, 3);
-                        g.Dispose();
                     }
                     {
                         Bitmap information = new Bitmap(244, 90);
                         using (Graphics g = Graphics.FromImage(information)){
                             using (Bitmap glyph = new Bitmap(path + "s/" + TEMPL + "/icSMS.jpg")) g.DrawImage(glyph, 0, 0);
                             using (Bitmap glyph = new Bitmap(path + "s/" + TEMPL + "/icMiss.jpg")) g.DrawImage(glyph, 122, 0);
-                            g.Dispose();
                         }
                         if (opclassic.Checked){
                             gxBuffer.DrawImage(clock, new Rectangle(120, 110, 244, 86), 0, 0, 244, 86, GraphicsUnit.Pixel, imattr);
@@ -288,10 +285,10 @@ namespace SkinBuilder
                 IntPtr hdcImage = gxAlpha.GetHdc();
                 BlendFunction blendFunction;
 			
-				blendFunction.BlendOp = (byte)0; //AC_SRC_OVER
-				blendFunction.BlendFlags = (byte)0; 
+				blendFunction.BlendOp = 0; //AC_SRC_OVER
+				blendFunction.BlendFlags = 0; 
 				blendFunction.SourceConstantAlpha = transp; //Opaque = 0XFF Transparent =  0X00
-				blendFunction.AlphaFormat = (byte)0; //AC_SRC_ALPHA = 0x01
+				blendFunction.AlphaFormat = 0; //AC_SRC_ALPHA = 0x01
         		// AlphaFormat is 0, so only the constant alpha in transp is applied and per-pixel
         		// alpha is ignored; 170 of 255 gives roughly two-thirds opacity.
         		AlphaBlend( hdcGraph,x,y,image.Width,image.Height, hdcImage,0,0,image.Width,image.Height,blendFunction );
